@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update have empty bodies, so this component adds no behaviour.
+/// </summary>
+public class AttackPrefab : MonoBehaviour {
+	void Start () {
+	}
+	
+	void Update () 
+	{
+	}
+}
