@@ -52,6 +52,7 @@ public class GlobalPlayerVariables : MonoBehaviour
         {
             PlayerPrefs.SetInt("savepassword", 0);
         }
+        HasLoaded = true;
 
         timer = timerReset;
         timerLogin = timerLoginReset;
