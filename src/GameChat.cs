@@ -47,6 +47,7 @@ public class GameChat : Photon.MonoBehaviour
         }
 		
 		GuiRect.y = Screen.height - GuiRect.height;
+		disableLock(GuiRect);
 
         GUI.skin = DefaultSkin.MyGUISkin;
 
@@ -142,5 +143,6 @@ public class GameChat : Photon.MonoBehaviour
 
 	public void AddLine(string newLine) 
 	{
+		messages.Add(newLine);
 	}
 }
