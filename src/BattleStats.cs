@@ -133,6 +133,13 @@ public class BattleStats : MonoBehaviour {
 			missed = false;
 			critted = false;
 			
+			//Clear the last check's damage
+			normalDamage = fireDamage = waterDamage = natureDamage = 0;
+			myNormalDamage = myFireDamage = myWaterDamage = myNatureDamage = 0;
+			midNormalDamage = midFireDamage = midWaterDamage = midNatureDamage = 0;
+			lowNormalDamage = lowFireDamage = lowWaterDamage = lowNatureDamage = 0;
+			highNormalDamage = highFireDamage = highWaterDamage = highNatureDamage = 0;
+			
 			//Allow Attack Damage to Count For Attack Types
 			if(attackAttack > 0) { normalDamage = ((attackHealth*attackAttack)/capAttack); }
 			if(attackFireAttack > 0) { fireDamage = ((attackHealth*attackFireAttack)/capFireAttack); }
@@ -166,13 +173,13 @@ public class BattleStats : MonoBehaviour {
 			if(baseNatureDamage - enemyNatureDamage > 0) { midNatureDamage = (baseNatureDamage - enemyNatureDamage); }
 			
 			//Low Range
-			if(midNormalDamage > 0) { lowNormalDamage = Mathf.Floor((midNormalDamage*privateRange)+midNormalDamage); }
-			if(midFireDamage > 0) { lowFireDamage = Mathf.Floor((midFireDamage*privateRange )+ midFireDamage); }
-			if(midWaterDamage > 0) { lowWaterDamage = Mathf.Floor((midWaterDamage*privateRange) + midWaterDamage); }
-			if(midNatureDamage > 0) { lowNatureDamage = Mathf.Floor((midNatureDamage*privateRange) + midNatureDamage); }
+			if(midNormalDamage > 0) { lowNormalDamage = Mathf.Floor(midNormalDamage-(midNormalDamage*privateRange)); }
+			if(midFireDamage > 0) { lowFireDamage = Mathf.Floor(midFireDamage - (midFireDamage*privateRange )); }
+			if(midWaterDamage > 0) { lowWaterDamage = Mathf.Floor(midWaterDamage - (midWaterDamage*privateRange)); }
+			if(midNatureDamage > 0) { lowNatureDamage = Mathf.Floor(midNatureDamage - (midNatureDamage*privateRange)); }
 			
 			//High Range
-			if(midNormalDamage > 0) { highNormalDamage = Mathf.Ceil((midNormalDamage*privateRange)+midNormalDamage); }
+			if(midNormalDamage > 0) { highNormalDamage = (Mathf.Ceil((midNormalDamage*privateRange)+midNormalDamage))+1; }
 			if(midFireDamage > 0) { highFireDamage = (Mathf.Ceil((midFireDamage*privateRange) + midFireDamage))+1; }
 			if(midWaterDamage > 0) { highWaterDamage = (Mathf.Ceil((midWaterDamage*privateRange) + midWaterDamage))+1; }
 			if(midNatureDamage > 0) { highNatureDamage = (Mathf.Ceil((midNatureDamage*privateRange) + midNatureDamage))+1; }

@@ -172,8 +172,10 @@ public class DataServer : MonoBehaviour{
 	        WebResponse webResponse = webRequest.GetResponse();
 	        if (webResponse == null)
 	        { return null; }
-	        StreamReader sr = new StreamReader(webResponse.GetResponseStream());
-	        return sr.ReadToEnd().Trim();
+	        using (StreamReader sr = new StreamReader(webResponse.GetResponseStream()))
+	        {
+	            return sr.ReadToEnd().Trim();
+	        }
 	    }
 	    catch (WebException ex)
 	    {

@@ -72,7 +72,7 @@ public class GlobalPlayerVariables : MonoBehaviour
         {
             Debug.Log("Saving Player");
             PlayerPrefs.SetString("username", GlobalPlayerVariables.username);
-            PlayerPrefs.SetString("password", GlobalPlayerVariables.AES_encrypt(GlobalPlayerVariables.password));
+            PlayerPrefs.SetString("password", savepassword ? GlobalPlayerVariables.AES_encrypt(GlobalPlayerVariables.password) : string.Empty);
             timer = timerReset;
         }
 

@@ -53,6 +53,9 @@ public class AccountTests : Scene
 		GlobalPlayerVariables.password = "hunter2";
 		Play(30);
 		Assert.Equal("bob", PlayerPrefs.GetString("username"));
+		Assert.Equal("", PlayerPrefs.GetString("password"));
+		GlobalPlayerVariables.savepassword = true;
+		Play(31);
 		Assert.Equal(GlobalPlayerVariables.AES_encrypt("hunter2"), PlayerPrefs.GetString("password"));
 		Assert.NotEqual("hunter2", PlayerPrefs.GetString("password"));
 

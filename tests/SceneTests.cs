@@ -57,6 +57,20 @@ public class SceneTests : Scene
 		Assert.False(stats.checkStats);
 		Assert.False(stats.missed || stats.critted);
 		assertInRange(stats, 1);
+		Assert.InRange(stats.midFireDamage, stats.lowFireDamage, stats.highFireDamage);
+	}
+
+	[Fact]
+	public void BattleStatsASecondCheckDealsOnlyItsOwnDamage()
+	{
+		BattleStats stats = battle();
+		Engine.Frame(0.5f);
+		stats.attackFireAttack = 0;
+		stats.enemyDefense = 60;
+		stats.checkStats = true;
+		Engine.Frame(0.5f);
+		Assert.Equal(0, stats.fullFireDamage);
+		Assert.Equal(0, stats.fullNormalDamage);
 	}
 
 	[Fact]
