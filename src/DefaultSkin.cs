@@ -16,8 +16,8 @@ public class DefaultSkin : MonoBehaviour {
 			GameObject thisObject = GameObject.Find(gameObject.name);
 			
 			//Acting as a game in a scene or not
-			DefaultSkin barri = (DefaultSkin)thisObject.GetComponent("DefaultSkin");
-			if (barri.isLoaded == false) 
+			DefaultSkin script = (DefaultSkin)thisObject.GetComponent("DefaultSkin");
+			if (script.isLoaded == false) 
 			{
 				//Loads the new skin into the globally accessible static skin
 				MyGUISkin = MyGUISkin2;

@@ -99,8 +99,8 @@ public class GlobalPlayerVariables : MonoBehaviour
 
     private void OnGUI()
     {
-        string controldName = gameObject.GetHashCode().ToString();
-        GUI.SetNextControlName(controldName);
+        string controlName = gameObject.GetHashCode().ToString();
+        GUI.SetNextControlName(controlName);
         Rect rect = new Rect(-10, -10, 0, 0);
         GUI.TextField(rect, String.Empty, 0);
     }
