@@ -110,8 +110,7 @@ public class DataServer : MonoBehaviour{
 	            }
 	            encrypted = ms.ToArray();
 	        }
-	        var myResult = System.Convert.ToBase64String(encrypted);
-	        return myResult;
+	        return System.Convert.ToBase64String(encrypted);
 	    }
 	/// AES DENCRYPTION FUNCTION ///
 	    private static string AES_decrypt(string s)
@@ -135,8 +134,7 @@ public class DataServer : MonoBehaviour{
 	           }
 	           decrypted = ms.ToArray();
 	       }
-	       string myResult = Encoding.UTF8.GetString(decrypted);
-	       return myResult;
+	       return Encoding.UTF8.GetString(decrypted);
 	   }
 	   
 	   

@@ -129,9 +129,7 @@ public class GlobalPlayerVariables : MonoBehaviour
             encrypt = ms.ToArray();
         }
 
-        string result = System.Convert.ToBase64String(encrypt);
-
-        return result;
+        return System.Convert.ToBase64String(encrypt);
     }
     public static string AES_decrypt(string s)
     {
@@ -162,9 +160,7 @@ public class GlobalPlayerVariables : MonoBehaviour
             decrypt = ms.ToArray();
         }
 
-        string result = System.Text.Encoding.UTF8.GetString(decrypt);
-
-        return result;
+        return System.Text.Encoding.UTF8.GetString(decrypt);
     }
 	#endregion	
 }
