@@ -55,7 +55,7 @@ public class GameChat : Photon.MonoBehaviour
         {
             if (!string.IsNullOrEmpty(inputLine))
             {
-                photonView.RPC("Chat", PhotonTargets.All, inputLine);
+                photonView.RPC(ChatRPC, PhotonTargets.All, inputLine);
                 inputLine = string.Empty;
                 GUI.FocusControl(string.Empty);               // removing focus from chat input field will drop text that gets queued in OnGUI (if it gets drawn afterwards)
                 scrollPos.y = float.PositiveInfinity;        // force select the scrollbar within scrolling area at the bottom (where we just added text)
@@ -91,7 +91,7 @@ public class GameChat : Photon.MonoBehaviour
         {
             if (inputLine != string.Empty && inputLine != " ")
             {
-                photonView.RPC("Chat", PhotonTargets.All, inputLine);
+                photonView.RPC(ChatRPC, PhotonTargets.All, inputLine);
                 inputLine = string.Empty;
                 GUI.FocusControl(string.Empty);               // removing focus from chat input field will drop text that gets queued in OnGUI (if it gets drawn afterwards)
             }
